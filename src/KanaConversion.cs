@@ -51,7 +51,7 @@ namespace TypingManiaUtility
         /// </summary>
         /// <param name="AText">逆変換をおこなう文字列</param>
         /// <param name="AHwnd">IME の操作をさせるテキストボックスなどの、フォームのハンドル</param>
-        /// <returns>文字列配列が返ります。逆変換する文字列がキーンなどの場合は毎盤になります。</returns>
+        /// <returns>文字列配列が返ります。逆変換する文字列が空などで候補がない場合は null になります。</returns>
         public static string[] GetReverseConversion(string AText, IntPtr AHwnd)
         {
             string[] replies = null;

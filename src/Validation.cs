@@ -138,7 +138,7 @@ namespace TypingManiaUtility
             if (bE == true)
             {
                 bool bSign = false;	// 指数の正負の指定があったらtrueになるフラグ
-                bool bNeg = false;	// 指数の正負を決定するマクフラグ
+                bool bNeg = false;	// 指数の正負を決定するフラグ
 
                 double dInt = 0;	// 暫定値
 
@@ -226,7 +226,7 @@ namespace TypingManiaUtility
 
         /// <summary>
         /// オブジェクト型を文字列にして、さらに Double 型に変換します。<br />
-        /// 変換できない場合任は 0。
+        /// 変換できない場合は 0。
         /// </summary>
         /// <param name="oTarget">数値に変換するオブジェクト</param>
         public static double Val(object oTarget)
