@@ -173,7 +173,7 @@ namespace TypingManiaUtility
                     if (ch == '-')
                     {
                         if (bSign == true) break;
-                        bSign = true; bNeg = true; i++; ;
+                        bSign = true; bNeg = true; i++;
                         continue;
                     }
 
@@ -231,7 +231,7 @@ namespace TypingManiaUtility
         /// <param name="oTarget">数値に変換するオブジェクト</param>
         public static double Val(object oTarget)
         {
-            if ((oTarget != null))
+            if (oTarget != null)
             {
                 // ToString follows the current culture, so a double may come out with a comma as
                 // its decimal separator, and parsing stops at that comma.
